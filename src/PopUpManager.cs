@@ -21,6 +21,16 @@ public enum PopUpType{
 	PopUp_Type_Locked_Content
 }
 
+//title images, Resources "Images/popups/" + the name in lower case
+public enum PopUpTitleId{
+	PopUp_Title_Return,
+	PopUp_Title_Erase,
+	PopUp_Title_Warning,
+	PopUp_Title_Position,
+	PopUp_Title_Unlocked,
+	PopUp_Title_LeaderBoard
+}
+
 //this is available string for popups
 public struct PopUpBodyText{
 	/// <summary>

@@ -575,7 +575,7 @@ public class RaceResultsController : UIController
 	private void OnPopUpTryAgain( PopUpResponse pType )
 	{
 		print( pType.ToString() );
-		if( pType == PopUpResponse.Yes )
+		if( pType == PopUpResponse.PopUp_Yes )
 		{
 			PlayerPrefs.SetInt( "_stop_music", 1 );
 			UIMusicController.GetInstance().StopAudio();
@@ -600,7 +600,7 @@ public class RaceResultsController : UIController
 	private void OnPopUpLeaderBoard( PopUpResponse pType )
 	{
 		print( pType.ToString() );
-		if( pType == PopUpResponse.Yes )
+		if( pType == PopUpResponse.PopUp_Yes )
 		{
 			openKeyBoard= true;			
 		}

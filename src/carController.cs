@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class carController : MonoBehaviour {
+public class carController : MonoBehaviour, Player {
 
 	private const TouchPhase touchBegan = TouchPhase.Began;
 	private const TouchPhase touchMoved = TouchPhase.Moved;

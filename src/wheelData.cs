@@ -1,0 +1,3 @@
+// The type of carController's unused wheels array.
+public class wheelData {
+}
