@@ -134,7 +134,7 @@ public static class Scenes {
 		Image("pause_resume", pause, new Rect(190, 100, 100, 40));
 
 		GameObject car = Make("car", null);
-		car.AddComponent<Rigidbody>().mass = 20f;
+		car.AddComponent<Rigidbody>().mass = 40f;
 		car.AddComponent<AudioSource>();
 		car.AddComponent<carController>();
 		car.AddComponent<Recorder>();

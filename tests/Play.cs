@@ -7,6 +7,20 @@ using Xunit;
 // Drives the example as a player does: typed lines, then what the screen shows.
 static class Play {
 
+	// Sheet rectangles of the phone HUD's sprites, as show prints them.
+	public const string SpeedBonus = "sprite 190,328,129,19";
+	public const string Combo = "sprite 442,442,68,19";
+	public const string PointsLost = "sprite 208,349,122,19";
+	public const string OffTrack = "sprite 208,370,105,19";
+	public const string WrongWay = "sprite 80,307,107,19";
+	public const string RaceFinished = "sprite 189,307,139,19";
+	public const string TimesUp = "sprite 418,490,93,19";
+	public const string Marker = "sprite 305,385,16,13";
+
+	// Full throttle, then the brake held while the car is flicked right and caught: a slide past
+	// the cutoff at speed, with the speed bonus.
+	public static readonly string[] Drift = { "touch 1 began 400 300", "frames 100", "touch 2 began 50 50", "tilt -1", "frames 35", "tilt 1", "frames 18", "tilt 0", "frames 25" };
+
 	public static string Run(params string[] lines)
 	{
 		string output = string.Empty;
@@ -17,6 +31,14 @@ static class Play {
 		return output;
 	}
 
+	// The race scene, after the given lines, run past the countdown.
+	public static void Race(params string[] lines)
+	{
+		Commands.Start("empty");
+		Run(lines);
+		Run("load race", "frames 450");
+	}
+
 	public static string Show()
 	{
 		return Commands.Run("show");
@@ -25,5 +47,15 @@ static class Play {
 	public static string Text(string name)
 	{
 		return GameObject.Find(name).guiText.text;
+	}
+
+	public static Rigidbody Car
+	{
+		get { return GameObject.Find("car").GetComponent<Rigidbody>(); }
+	}
+
+	public static int Total
+	{
+		get { return GameController.GetInstance().TotalScore; }
 	}
 }
