@@ -32,12 +32,12 @@ public class UnlockManager : MonoBehaviour {
 
 	public bool IsLocked(UnlockKey key, int difficulty)
 	{
-		return PlayerPrefs.GetInt(key.ToString() + difficulty, 0) == 0;
+		return PlayerPrefs.GetInt(key.ToString() + "_" + difficulty, 0) == 0;
 	}
 
 	public void UnlockItem(UnlockKey key, int difficulty)
 	{
-		PlayerPrefs.SetInt(key.ToString() + difficulty, 1);
+		PlayerPrefs.SetInt(key.ToString() + "_" + difficulty, 1);
 	}
 
 	// Erases all saved progress and settings for a fresh career.

@@ -51,6 +51,8 @@ namespace UnityEngine {
 			}
 		}
 
+		public static iPhoneKeyboard Keyboard { get { return iPhoneKeyboard.last; } }
+
 		public static Collision Collision(GameObject other)
 		{
 			return new Collision { gameObject = other };

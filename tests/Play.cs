@@ -31,12 +31,19 @@ static class Play {
 		return output;
 	}
 
-	// The race scene, after the given lines, run past the countdown.
-	public static void Race(params string[] lines)
+	// A fresh device: the lines (saved values), then the scene loads.
+	public static void Load(string scene, params string[] lines)
 	{
 		Commands.Start("empty");
 		Run(lines);
-		Run("load race", "frames 450");
+		Run("load " + scene);
+	}
+
+	// The race scene run past the countdown.
+	public static void Race(params string[] lines)
+	{
+		Load("race", lines);
+		Run("frames 450");
 	}
 
 	public static string Show()
@@ -47,6 +54,16 @@ static class Play {
 	public static string Text(string name)
 	{
 		return GameObject.Find(name).guiText.text;
+	}
+
+	public static string Body
+	{
+		get { return Text("popup_body"); }
+	}
+
+	public static string Scene
+	{
+		get { return Application.loadedLevelName; }
 	}
 
 	public static Rigidbody Car
