@@ -205,7 +205,7 @@ public class carController : MonoBehaviour, Player {
 		if(driftType == CONST.DRIFT_TYPE2)
 		{
 			isPracticeMode = true;
-			hudController.LapCountText.text = "Lap ";	
+			hudController.LapCountText.text = "Lap "+currentLap;	
 		}
 		
 		hudController.updatePlayer(transform.eulerAngles.y, transform.position);		

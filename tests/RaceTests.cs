@@ -215,7 +215,7 @@ public class RaceTests {
 		Assert.Equal("1/2", Play.Text("lapText"));
 
 		Play.Race("pref KEY_DRIFT_TYPE DRIFT_TYPE2");
-		Assert.Equal("Lap ", Play.Text("lapText"));
+		Assert.Equal("Lap 1", Play.Text("lapText"));
 		for (int lap = 2; lap <= 4; lap++)
 		{
 			Play.Run(Lap);
