@@ -191,9 +191,10 @@ public class RaceTests {
 	{
 		Play.Race();
 		Play.Run(Lap);
-		Play.Run(Lap);
+		Play.Run("trigger lap_gate_1");
 		Assert.Equal("2/2", Play.Text("lapText"));
-		Play.Run(Lap);
+		Play.Run("trigger lap_gate_2", "trigger lap_gate_3");
+		Assert.Contains("state GameRunning", Play.Show());
 		Play.Run("trigger lap_gate_1");
 		Assert.Contains("state GameFinished", Play.Show());
 		Assert.Contains(Play.RaceFinished, Play.Show());
@@ -248,7 +249,6 @@ public class RaceTests {
 		Play.Run(Play.Drift);
 		int drift = Driver.driftScore * Driver.driftCombo;
 		Assert.True(drift > 0);
-		Play.Run(Lap);
 		Play.Run(Lap);
 		Play.Run(Lap);
 		Play.Run("trigger lap_gate_1");
