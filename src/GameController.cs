@@ -43,6 +43,8 @@ public class GameController : MonoBehaviour {
 		hudController = HUDController.GetInstance();
 		hudController.ShowHUD();
 		hudController.StartCountDown();
+		// The race runs at twice real time; the car's OnGameResume brings it back after a pause.
+		Time.timeScale = 2;
 	}
 
 	void Update()
@@ -89,7 +91,6 @@ public class GameController : MonoBehaviour {
 		gameState = GameState.GameFinished;
 		player.SendMessage("Cleanup");
 		GameEvent evt = new GameEvent(GameEvent.GAME_FINISHED);
-		player.SendMessage("OnGameEnd", evt);
 		hudController.SendMessage("OnGameEnd", evt);
 		if(finishType == 1)
 		{
@@ -110,8 +111,10 @@ public class GameController : MonoBehaviour {
 		Invoke("LoadRaceResults", 3f);
 	}
 
+	// The car's OnGameEnd destroys its sounds, so it goes only as the race scene is left.
 	private void LoadRaceResults()
 	{
+		player.SendMessage("OnGameEnd", new GameEvent(GameEvent.GAME_FINISHED));
 		Application.LoadLevel(CONST.RACE_RESULTS);
 	}
 

@@ -19,7 +19,7 @@ static class Play {
 
 	// Full throttle, then the brake held while the car is flicked right and caught: a slide past
 	// the cutoff at speed, with the speed bonus.
-	public static readonly string[] Drift = { "touch 1 began 400 300", "frames 100", "touch 2 began 50 50", "tilt -1", "frames 35", "tilt 1", "frames 18", "tilt 0", "frames 25" };
+	public static readonly string[] Drift = { "touch 1 began 400 300", "frames 50", "touch 2 began 50 50", "tilt -1", "frames 17", "tilt 1", "frames 9", "tilt 0", "frames 12" };
 
 	public static string Run(params string[] lines)
 	{
@@ -43,7 +43,7 @@ static class Play {
 	public static void Race(params string[] lines)
 	{
 		Load("race", lines);
-		Run("frames 450");
+		Run("frames 225");
 	}
 
 	public static string Show()

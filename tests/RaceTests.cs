@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -16,22 +18,23 @@ public class RaceTests {
 	public void CountdownShowsEachImageTwoSecondsApartThenTheRaceRuns()
 	{
 		Commands.Start("race");
-		List<float> shown = new List<float>();
-		while (!Play.Show().Contains("state GameRunning"))
+		List<int> shown = new List<int>();
+		for (int frame = 1; !Play.Show().Contains("state GameRunning"); frame++)
 		{
 			Play.Run("frames 1");
 			if (shown.Count < CountDown.Length && Play.Show().Contains(CountDown[shown.Count]))
 			{
-				shown.Add(Time.time);
+				shown.Add(frame);
 			}
 		}
 		Assert.Equal(4, shown.Count);
+		// Two seconds of the race's time, which runs at twice real time: 50 frames.
 		for (int i = 1; i < shown.Count; i++)
 		{
-			Assert.Equal(2f, shown[i] - shown[i - 1], 3);
+			Assert.Equal(50, shown[i] - shown[i - 1]);
 		}
 		Assert.DoesNotContain(CountDown[3], Play.Show());
-		Play.Run("frames 75");
+		Play.Run("frames 38");
 		Assert.Equal("1:58", Play.Text("timerText"));
 		Assert.Equal("1/2", Play.Text("lapText"));
 	}
@@ -40,15 +43,15 @@ public class RaceTests {
 	public void TheThrottleBarSpeedsTheCarUpAndReleaseLetsItCoast()
 	{
 		Play.Race();
-		Play.Run("touch 1 began 400 300", "frames 50");
+		Play.Run("touch 1 began 400 300", "frames 25");
 		Assert.Contains(ThrottleFrame(6), Play.Show());
 		int speed = int.Parse(Play.Text("speedText"));
-		Play.Run("frames 50");
+		Play.Run("frames 25");
 		Assert.True(int.Parse(Play.Text("speedText")) > speed && speed > 0);
 		Play.Run("touch 1 ended 400 300", "frames 1");
 		Assert.Contains(ThrottleFrame(0), Play.Show());
 		float coasting = Play.Car.velocity.z;
-		Play.Run("frames 50");
+		Play.Run("frames 25");
 		Assert.Equal(coasting, Play.Car.velocity.z, 3);
 	}
 
@@ -64,8 +67,8 @@ public class RaceTests {
 			Assert.Contains(ThrottleFrame(step), Play.Show());
 		}
 		float fast = Play.Car.velocity.z;
-		Play.Run("frames 10");
-		Play.Run("touch 1 moved 400 60", "frames 10");
+		Play.Run("frames 5");
+		Play.Run("touch 1 moved 400 60", "frames 5");
 		Assert.True(Play.Car.velocity.z - fast > 0);
 	}
 
@@ -78,17 +81,17 @@ public class RaceTests {
 		Play.Run("touch 1 began 420 60", "frames 1");
 		Assert.Contains("sprite 456,421,54,68", Play.Show());
 		float first = Play.Car.velocity.z;
-		Play.Run("frames 10");
+		Play.Run("frames 5");
 		float gainEarly = Play.Car.velocity.z - first;
-		Play.Run("frames 60");
+		Play.Run("frames 30");
 		float late = Play.Car.velocity.z;
-		Play.Run("frames 10");
+		Play.Run("frames 5");
 		Assert.True(Play.Car.velocity.z - late > gainEarly);
-		Play.Run("touch 1 ended 420 60", "frames 30");
+		Play.Run("touch 1 ended 420 60", "frames 15");
 		float coasting = Play.Car.velocity.z;
-		Play.Run("frames 10");
+		Play.Run("frames 5");
 		Assert.Equal(coasting, Play.Car.velocity.z, 3);
-		Play.Run("touch 1 began 420 60", "frames 10");
+		Play.Run("touch 1 began 420 60", "frames 5");
 		Assert.True(Play.Car.velocity.z - coasting > gainEarly);
 	}
 
@@ -96,11 +99,11 @@ public class RaceTests {
 	public void ReverseDrivesBackwardAndTheBrakeShowsItIsHeld()
 	{
 		Play.Race();
-		Play.Run("touch 1 began 400 20", "frames 50");
+		Play.Run("touch 1 began 400 20", "frames 25");
 		Assert.True(Play.Car.velocity.z < -1f);
 		Play.Run("touch 1 ended 400 20", "frames 1");
 		float coasting = Play.Car.velocity.z;
-		Play.Run("frames 10");
+		Play.Run("frames 5");
 		Assert.Equal(coasting, Play.Car.velocity.z, 3);
 		Play.Run("touch 2 began 50 50", "frames 1");
 		Assert.Contains("sprite 3,408,65,98", Play.Show());
@@ -112,7 +115,7 @@ public class RaceTests {
 	public void DuringTheCountdownTheThrottleRevsButTheCarStays()
 	{
 		Commands.Start("race");
-		Play.Run("frames 10", "touch 1 began 400 300", "frames 100");
+		Play.Run("frames 5", "touch 1 began 400 300", "frames 50");
 		Assert.Contains(ThrottleFrame(6), Play.Show());
 		Assert.Equal(Vector3.zero.z, Play.Car.transform.position.z);
 	}
@@ -129,7 +132,7 @@ public class RaceTests {
 		Assert.Matches("^x[0-9]+ MULTIPLIER$", Play.Text("driftText"));
 		Assert.DoesNotContain(before.Substring(before.IndexOf(Play.Marker)).Split('\n')[0], drifting);
 		Assert.Equal(0, Play.Total);
-		Play.Run("touch 2 ended 50 50", "frames 100");
+		Play.Run("touch 2 ended 50 50", "frames 50");
 		Assert.True(Play.Total > 0);
 		Assert.Equal(Play.Total.ToString(), Play.Text("totalScoreText"));
 		Assert.Contains(Play.Combo, Play.Show());
@@ -151,7 +154,7 @@ public class RaceTests {
 		Play.Run("hit wall");
 		Assert.Contains(Play.PointsLost, Play.Show());
 		Assert.Equal(lost.ToString(), Play.Text("scoreText"));
-		Play.Run("touch 2 ended 50 50", "frames 60");
+		Play.Run("touch 2 ended 50 50", "frames 30");
 		Assert.Equal(0, Play.Total);
 	}
 
@@ -160,12 +163,12 @@ public class RaceTests {
 	{
 		Play.Race();
 		Play.Run(Play.Drift);
-		Play.Run("trigger off_track", "frames 5");
+		Play.Run("trigger off_track", "frames 3");
 		string screen = Play.Show();
 		Assert.Contains(Play.OffTrack, screen);
 		Assert.DoesNotContain(Play.SpeedBonus, screen);
 		Assert.Equal(0, Driver.driftScore);
-		Play.Run("touch 2 ended 50 50", "frames 60");
+		Play.Run("touch 2 ended 50 50", "frames 30");
 		Assert.Equal(0, Play.Total);
 	}
 
@@ -173,7 +176,7 @@ public class RaceTests {
 	public void TurnedAroundTheCarIsWrongWayScoresNothingAndCountsNoLap()
 	{
 		Play.Race();
-		Play.Run("touch 1 began 400 300", "frames 100", "tilt -1");
+		Play.Run("touch 1 began 400 300", "frames 50", "tilt -1");
 		for (int i = 0; i < 500 && !Play.Show().Contains(Play.WrongWay); i++)
 		{
 			Play.Run("frames 1");
@@ -195,6 +198,9 @@ public class RaceTests {
 		Assert.Equal("2/2", Play.Text("lapText"));
 		Play.Run("trigger lap_gate_2", "trigger lap_gate_3");
 		Assert.Contains("state GameRunning", Play.Show());
+		StringWriter log = new StringWriter();
+		TextWriter deviceLog = Console.Error;
+		Console.SetError(log);
 		Play.Run("trigger lap_gate_1");
 		Assert.Contains("state GameFinished", Play.Show());
 		Assert.Contains(Play.RaceFinished, Play.Show());
@@ -202,10 +208,12 @@ public class RaceTests {
 		Assert.Equal(1, PlayerPrefs.GetInt(CONST.KEY_RACE_FINISH_TYPE, -1));
 		Assert.Equal("race", PlayerPrefs.GetString(CONST.KEY_PREV_SCENE));
 		Assert.True(PlayerPrefs.GetFloat(CONST.KEY_RACE_TIME_LEFT, 0) > 110f);
-		Play.Run("frames 149");
+		Play.Run("frames 74");
 		Assert.Equal("race", Application.loadedLevelName);
 		Play.Run("frames 1");
+		Console.SetError(deviceLog);
 		Assert.Equal(CONST.RACE_RESULTS, Application.loadedLevelName);
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
 	[Fact]
@@ -230,15 +238,15 @@ public class RaceTests {
 	public void WhenTheClockRunsOutTheRaceEndsNotFinished()
 	{
 		Play.Race();
-		Play.Run("frames 5950");
+		Play.Run("frames 2975");
 		Assert.Contains("state GameRunning", Play.Show());
-		Play.Run("frames 50");
+		Play.Run("frames 25");
 		Assert.Contains("state GameFinished", Play.Show());
 		Assert.Contains(Play.TimesUp, Play.Show());
 		Assert.Equal("0:00", Play.Text("timerText"));
 		Assert.Equal(0, PlayerPrefs.GetInt(CONST.KEY_RACE_FINISH_TYPE, -1));
 		Assert.Equal(0f, PlayerPrefs.GetFloat(CONST.KEY_RACE_TIME_LEFT, -1));
-		Play.Run("frames 150");
+		Play.Run("frames 75");
 		Assert.Equal(CONST.RACE_RESULTS, Application.loadedLevelName);
 	}
 
@@ -263,7 +271,7 @@ public class RaceTests {
 	public void TheResetStripPutsTheCarOnTheNearestSpawnPointAtRest()
 	{
 		Play.Race();
-		Play.Run("touch 1 began 400 300", "frames 50", "trigger reset_strip");
+		Play.Run("touch 1 began 400 300", "frames 25", "trigger reset_strip");
 		Assert.Equal(0f, Play.Car.transform.position.z);
 		Assert.Equal(0f, Play.Car.velocity.magnitude);
 
@@ -273,28 +281,42 @@ public class RaceTests {
 		Assert.Equal(180f, Play.Car.transform.eulerAngles.y, 2);
 	}
 
+	static int ClockSeconds
+	{
+		get
+		{
+			string[] clock = Play.Text("timerText").Split(':');
+			return int.Parse(clock[0]) * 60 + int.Parse(clock[1]);
+		}
+	}
+
 	[Fact]
 	public void PauseStopsTimeAndMutesTheCarAndResumeBringsThemBack()
 	{
 		Play.Race();
+		int start = ClockSeconds;
+		Play.Run("frames 50");
+		int runBeforePause = start - ClockSeconds;
 		Play.Run("touch 2 began 250 300", "frames 1", "touch 2 ended 250 300", "frames 1");
 		Assert.Contains("image pause_background", Play.Show());
 		float paused = Time.time;
-		Play.Run("frames 50");
+		Play.Run("frames 25");
 		Assert.Equal(paused, Time.time);
 		Assert.Equal(0f, Play.Car.GetComponent<AudioSource>().volume);
-		Play.Run("send PauseMenu OnResume", "frames 50");
+		Play.Run("send PauseMenu OnResume", "frames 1");
 		Assert.DoesNotContain("image pause_background", Play.Show());
 		Assert.Equal(0.8f, Play.Car.GetComponent<AudioSource>().volume, 3);
-		Assert.Equal(paused + 50 * 0.02f * Time.timeScale, Time.time, 2);
+		int resumed = ClockSeconds;
+		Play.Run("frames 50");
+		Assert.Equal(runBeforePause, resumed - ClockSeconds);
 	}
 
 	[Fact]
 	public void PauseDoesNothingDuringTheCountdown()
 	{
 		Commands.Start("race");
-		Play.Run("frames 10", "touch 2 began 250 300", "frames 1");
+		Play.Run("frames 5", "touch 2 began 250 300", "frames 1");
 		Assert.DoesNotContain("image pause_background", Play.Show());
-		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(2f, Time.timeScale);
 	}
 }
