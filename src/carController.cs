@@ -673,6 +673,8 @@ public class carController : MonoBehaviour, Player {
 			float tempHoriz = horizontal*(mySpeed*0.05f);
 			if(tempHoriz>1.0)
 				tempHoriz = 1.0f;
+			if(tempHoriz<-1.0)
+				tempHoriz = -1.0f;
 			
 			// Reverse the steering direction when rolling backwards.
 			if(rev<0.1)

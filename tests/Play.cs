@@ -19,7 +19,7 @@ static class Play {
 
 	// Full throttle, then the brake held while the car is flicked right and caught: a slide past
 	// the cutoff at speed, with the speed bonus.
-	public static readonly string[] Drift = { "touch 1 began 400 300", "frames 50", "touch 2 began 50 50", "tilt -1", "frames 17", "tilt 1", "frames 9", "tilt 0", "frames 12" };
+	public static readonly string[] Drift = { "touch 1 began 400 300", "frames 50", "touch 2 began 50 50", "tilt -1", "frames 17", "tilt 1", "frames 21", "tilt 0", "frames 12" };
 
 	public static string Run(params string[] lines)
 	{

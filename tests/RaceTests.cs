@@ -138,6 +138,19 @@ public class RaceTests {
 		Assert.Contains(Play.Combo, Play.Show());
 	}
 
+	[Fact]
+	public void AtSpeedTiltTurnsTheCarAsHardEitherWay()
+	{
+		float[] turn = new float[2];
+		for (int side = 0; side < 2; side++)
+		{
+			Play.Race();
+			Play.Run("touch 1 began 400 300", "frames 50", side == 0 ? "tilt 1" : "tilt -1", "frames 3");
+			turn[side] = Play.Car.angularVelocity.y;
+		}
+		Assert.Equal(-turn[0], turn[1], 4);
+	}
+
 	static carController Driver
 	{
 		get { return GameObject.Find("car").GetComponent<carController>(); }
