@@ -904,8 +904,9 @@ public class carController : MonoBehaviour, Player {
 	private void ShowMessage(MessagePack newMsg)
 	{
 		// && binds tighter than ||, so with no current message anything is shown; otherwise it
-		// needs equal or higher priority and different text.
-		if(currentMsg == null || newMsg.msgPriority >= currentMsg.msgPriority && newMsg.msgToShow != currentMsg.msgToShow)
+		// needs equal or higher priority and different text; a combo may repeat, as showing it
+		// banks its drift.
+		if(currentMsg == null || newMsg.msgPriority >= currentMsg.msgPriority && (newMsg.msgToShow != currentMsg.msgToShow || newMsg.msgKey == MessageKey.COMBO))
 		{
 			HideCurrentMessage();
 			currentMsg = newMsg;

@@ -132,10 +132,16 @@ public class RaceTests {
 		Assert.Matches("^x[0-9]+ MULTIPLIER$", Play.Text("driftText"));
 		Assert.DoesNotContain(before.Substring(before.IndexOf(Play.Marker)).Split('\n')[0], drifting);
 		Assert.Equal(0, Play.Total);
-		Play.Run("touch 2 ended 50 50", "frames 50");
+		Play.Run("touch 2 ended 50 50", "frames 30");
 		Assert.True(Play.Total > 0);
 		Assert.Equal(Play.Total.ToString(), Play.Text("totalScoreText"));
 		Assert.Contains(Play.Combo, Play.Show());
+
+		int first = Play.Total;
+		Play.Run("touch 2 began 50 50", "tilt 1", "frames 6", "tilt -1", "frames 12", "tilt 0", "touch 2 ended 50 50");
+		Assert.Contains(Play.Combo, Play.Show());
+		Play.Run("frames 30");
+		Assert.True(Play.Total > first);
 	}
 
 	[Fact]
