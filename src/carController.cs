@@ -1015,6 +1015,7 @@ public class carController : MonoBehaviour, Player {
 			
 			_gameController.TotalScore = _gameController.TotalScore + driftScore * driftCombo; 
 			hudController.TotalScoreText.text = _gameController.TotalScore.ToString();
+			driftScore = 0;
 		}
 	}
 	

@@ -157,6 +157,27 @@ public class RaceTests {
 		Assert.Equal(-turn[0], turn[1], 4);
 	}
 
+	[Fact]
+	public void APlainDriftIsBankedOnceAndTheNextStartsFromNothing()
+	{
+		Play.Race();
+		Play.Run("touch 1 began 400 300", "frames 40", "touch 1 ended 400 300");
+		string[] flick = { "touch 2 began 50 50", "tilt -1", "frames 22", "tilt 1", "frames 4" };
+		string[] caught = { "frames 18", "tilt 0", "frames 16", "touch 2 ended 50 50", "frames 40" };
+		Play.Run(flick);
+		Play.Run(caught);
+		Play.Run("frames 40");
+		int first = Play.Total;
+		Assert.True(first > 0);
+		Assert.DoesNotContain(Play.SpeedBonus, Play.Show());
+		Play.Run(flick);
+		Assert.InRange(int.Parse(Play.Text("currentScoreText")), 1, first - 1);
+		Play.Run(caught);
+		int second = int.Parse(Play.Text("currentScoreText"));
+		Play.Run("frames 40");
+		Assert.Equal(first + second, Play.Total);
+	}
+
 	static carController Driver
 	{
 		get { return GameObject.Find("car").GetComponent<carController>(); }
