@@ -190,7 +190,8 @@ public class RaceResultsController : UIController
 			}
 			else
 			{
-				long carrerTotal = (long)( _careerTotal + _raceScore );
+				// Back from the leaderboard the saved career total already holds this race.
+				long carrerTotal = (long)( previousScene != CONST.LEADER_BOARD ? _careerTotal + _raceTotal : _careerTotal );
 				// time bonus is zero because player could not fininish the race in time to collect time bonus seconds award
 				_raceTotalText.text = _raceTotal.ToString();
 				_currentTotalText.text = carrerTotal.ToString();
@@ -323,7 +324,7 @@ public class RaceResultsController : UIController
 			}
 			else
 			{
-				long carrerTotal = (long)( _careerTotal + _raceScore );
+				long carrerTotal = (long)( _careerTotal + _raceTotal );
 				_raceTotalText.text = _raceTotal.ToString();
 				_currentTotalText.text = carrerTotal.ToString();
 				_doTimerSimulation = false;
