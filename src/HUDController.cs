@@ -978,7 +978,7 @@ public class HUDController : MonoBehaviour, UIManager
     }
 
     /// <summary>
-    /// The needle angle is in degrees, offset by 270. Slerp starts from this HUD object's own
+    /// The needle angle is in degrees, offset by 270. Slerp eases the needle from its current
     /// rotation with t = deltaTime × 50. Slerp clamps t at 1, so at 50 fps or slower (deltaTime ≥
     /// 0.02) the needle reaches the target in one frame. At 60 fps t ≈ 0.83.
     /// </summary>
@@ -986,7 +986,7 @@ public class HUDController : MonoBehaviour, UIManager
     {
         Transform a = angleMeter.client.transform;
         Quaternion b = Quaternion.Euler(0, 0, ang + 270);
-        a.rotation = Quaternion.Slerp(transform.rotation, b, Time.deltaTime * 50);
+        a.rotation = Quaternion.Slerp(a.rotation, b, Time.deltaTime * 50);
         angleMeter.Transform();
         DefaultSpriteUI.UpdatePositions();
     }
