@@ -32,7 +32,7 @@ public static class CONST {
 	public const string KEY_RACE_START_TIME = "race_start_time";
 	public const string KEY_RACE_END_TIME = "race_end_time";
 	public const string KEY_RACE_FINISH_TYPE = "race_finish_type";
-	public const string KEY_CAREER_TOATL = "career_total_";
+	public const string KEY_CAREER_TOTAL = "career_total_";
 	public const string KEY_SUBMIT_SCORE = "submit_score";
 	public const string KEY_PLAYER_NAME = "player_name";
 	public const string KEY_SHOW_CONGRATS = "show_congrats_";

@@ -77,7 +77,7 @@ public class HUDController : MonoBehaviour, UIManager
     private int breakFingerIndex = -1;
     private int throttleFingerIndex = -1;
     private int reverseFingerIndex = -1;
-    private int paueFingerIndex = -1;
+    private int pauseFingerIndex = -1;
     private int gasPadelFingerIndex = -1;
 
     private SpriteButton[] buttonSprite;
@@ -984,9 +984,9 @@ public class HUDController : MonoBehaviour, UIManager
     /// </summary>
     public void UpdateAngleMeter(float ang)
     {
-        Transform a = angleMeter.client.transform;
-        Quaternion b = Quaternion.Euler(0, 0, ang + 270);
-        a.rotation = Quaternion.Slerp(a.rotation, b, Time.deltaTime * 50);
+        Transform needle = angleMeter.client.transform;
+        Quaternion target = Quaternion.Euler(0, 0, ang + 270);
+        needle.rotation = Quaternion.Slerp(needle.rotation, target, Time.deltaTime * 50);
         angleMeter.Transform();
         DefaultSpriteUI.UpdatePositions();
     }
@@ -1000,12 +1000,12 @@ public class HUDController : MonoBehaviour, UIManager
         rotateSprite(markerArrow, -rotate + 270);
 
         //do scaling here
-        Vector3 a = pos;
+        Vector3 mapPos = pos;
 
-        a.x = a.x * mapScaleX;
-        a.z = a.z * mapScaleY;
+        mapPos.x = mapPos.x * mapScaleX;
+        mapPos.z = mapPos.z * mapScaleY;
 
-        positionSprite(markerArrow, a);
+        positionSprite(markerArrow, mapPos);
     }
 
     private void rotateSprite(Sprite sprite, float rotator)
@@ -1286,7 +1286,7 @@ public class HUDController : MonoBehaviour, UIManager
                         }
                         else if (j == 3) //Pause hud
                         {
-                            paueFingerIndex = touch.fingerId;
+                            pauseFingerIndex = touch.fingerId;
                             OnPauseTouch(new MouseEvent(MouseEvent.MOUSE_DOWN, d));
                         }
                         else if (j == 4 && gasType == 0) //Gas padel
@@ -1371,9 +1371,9 @@ public class HUDController : MonoBehaviour, UIManager
                         reverseFingerIndex = -1;
                         OnReverseTouchEnd(new MouseEvent(MouseEvent.MOUSE_UP, d));
                     }
-                    else if (paueFingerIndex == touch.fingerId)
+                    else if (pauseFingerIndex == touch.fingerId)
                     {
-                        paueFingerIndex = -1;
+                        pauseFingerIndex = -1;
                     }
                     else if (gasPadelFingerIndex == touch.fingerId)
                     {
@@ -1415,9 +1415,9 @@ public class HUDController : MonoBehaviour, UIManager
             reverseFingerIndex = -1;
             OnReverseTouchEnd(new MouseEvent(MouseEvent.MOUSE_UP, d));
         }
-        else if (paueFingerIndex == touch.fingerId)
+        else if (pauseFingerIndex == touch.fingerId)
         {
-            paueFingerIndex = -1;
+            pauseFingerIndex = -1;
         }
         else if (gasPadelFingerIndex == touch.fingerId)
         {

@@ -195,7 +195,7 @@ public class PopUpManager : UIController {
 	/// reply is sent. posToSet x and y are screen fractions, e.g. 0.5 on a 480-wide screen gives
 	/// 240 px. z is ignored.
 	/// </summary>
-	public void ShowLoackedPopUp(Vector3 posToSet, bool overridePos)
+	public void ShowLockedPopUp(Vector3 posToSet, bool overridePos)
 	{
 		itemsRoot.SetActiveRecursively(false);
 
@@ -215,7 +215,7 @@ public class PopUpManager : UIController {
 	/// Restores the cached inset before hiding, so the next locked popup without an override
 	/// appears at its original place.
 	/// </summary>
-	public void HideLoackedPopUp()
+	public void HideLockedPopUp()
 	{
 		GUITexture lockedGT = lockedGO.guiTexture;
 

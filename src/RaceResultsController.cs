@@ -21,7 +21,7 @@ public class RaceResultsController : UIController
 	private long _careerTotal;
 	private float _raceTotal;
 	private int _diffLevel;
-	private GameObject dirftModeTexts;
+	private GameObject driftModeTexts;
 	private GameObject practiceModeTexts;
 	// accelaration texts
 	private GUIText _bronzeCupText;
@@ -74,9 +74,9 @@ public class RaceResultsController : UIController
 		_raceEndTime = PlayerPrefs.GetFloat( CONST.KEY_RACE_END_TIME, 0 );
 		// Career totals are kept per difficulty level and stored as a float, then truncated to a
 		// whole number here.
-		_careerTotal = (long) PlayerPrefs.GetFloat( CONST.KEY_CAREER_TOATL + _diffLevel.ToString(), 0 );
+		_careerTotal = (long) PlayerPrefs.GetFloat( CONST.KEY_CAREER_TOTAL + _diffLevel.ToString(), 0 );
 		
-		dirftModeTexts = GameObject.Find( "drift_result_text" );		
+		driftModeTexts = GameObject.Find( "drift_result_text" );		
 		practiceModeTexts = GameObject.Find( "practice_result_text" );
 		GUIText textElement = null;
 		// create and initialize race results accelaration text fields
@@ -127,7 +127,7 @@ public class RaceResultsController : UIController
 				textElement.transform.localPosition = new Vector3( textElement.transform.localPosition.x, textElement.transform.localPosition.y + 0.046f, textElement.transform.localPosition.z );
 			}
 			// deactivate drift mode texts
-			dirftModeTexts.SetActiveRecursively( false );
+			driftModeTexts.SetActiveRecursively( false );
 		}
 		
 		if( CONST.IS_IPAD )
@@ -191,10 +191,10 @@ public class RaceResultsController : UIController
 			else
 			{
 				// Back from the leaderboard the saved career total already holds this race.
-				long carrerTotal = (long)( previousScene != CONST.LEADER_BOARD ? _careerTotal + _raceTotal : _careerTotal );
+				long careerTotal = (long)( previousScene != CONST.LEADER_BOARD ? _careerTotal + _raceTotal : _careerTotal );
 				// time bonus is zero because player could not fininish the race in time to collect time bonus seconds award
 				_raceTotalText.text = _raceTotal.ToString();
-				_currentTotalText.text = carrerTotal.ToString();
+				_currentTotalText.text = careerTotal.ToString();
 				
 				// Coming back from the leaderboard skips the unlock popups and frees the buttons
 				// at once.
@@ -241,7 +241,7 @@ public class RaceResultsController : UIController
 			// _raceScore. In practice mode _raceTotal is never assigned, so 0 is stored and the
 			// career total keeps its value.
 			PlayerPrefs.SetFloat( CONST.KEY_RACE_SCORE, _raceTotal );
-			PlayerPrefs.SetFloat( CONST.KEY_CAREER_TOATL + _diffLevel.ToString(), _careerTotal + _raceTotal );
+			PlayerPrefs.SetFloat( CONST.KEY_CAREER_TOTAL + _diffLevel.ToString(), _careerTotal + _raceTotal );
 		}
 	}
 	
@@ -270,12 +270,12 @@ public class RaceResultsController : UIController
 			// Runs of non-word characters are removed and the pieces joined. Letters, digits and
 			// underscores remain, so "Jo Doe!" becomes "JoDoe".
 			string[] strings = Regex.Split( textInput, @"\W+" );
-			foreach( string role in strings ) 
+			foreach( string word in strings ) 
 			{ 
-        		print ( role );
-        		if( role.Length > 0 )
+        		print ( word );
+        		if( word.Length > 0 )
 				{
-					newTextInput += role;
+					newTextInput += word;
 				}
 			}
 			if( newTextInput.Length > 0 ) 
@@ -324,9 +324,9 @@ public class RaceResultsController : UIController
 			}
 			else
 			{
-				long carrerTotal = (long)( _careerTotal + _raceTotal );
+				long careerTotal = (long)( _careerTotal + _raceTotal );
 				_raceTotalText.text = _raceTotal.ToString();
-				_currentTotalText.text = carrerTotal.ToString();
+				_currentTotalText.text = careerTotal.ToString();
 				_doTimerSimulation = false;
 				// collecting time points is over, unlock the screen.
 				Invoke( "UnlockItems", 2.0f );

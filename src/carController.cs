@@ -216,9 +216,9 @@ public class carController : MonoBehaviour, Player {
 		
 		ResetLapCheck();
 		
-		float steeringSensitity = Mathf.Clamp(PlayerPrefs.GetFloat(CONST.KEY_STEERING_SENSITIVITY, 5f), CONST.STEERING_MIN, CONST.STEERING_MAX);
+		float steeringSensitivity = Mathf.Clamp(PlayerPrefs.GetFloat(CONST.KEY_STEERING_SENSITIVITY, 5f), CONST.STEERING_MIN, CONST.STEERING_MAX);
 		// Sensitivity 5 gives exactly STEERING_FACTOR; other values scale it linearly.
-		_steeringFactor = ((steeringSensitity)/5f)*CONST.STEERING_FACTOR;
+		_steeringFactor = ((steeringSensitivity)/5f)*CONST.STEERING_FACTOR;
 	}
 	
 	void OnGameStart(Event evt)
@@ -511,13 +511,13 @@ public class carController : MonoBehaviour, Player {
 		
 		// Engine pitch rises with throttle and revs, e.g. motor 1.5 at half of maxRPM gives 0.5 +
 		// 0.3 + 0.4 = 1.2.
-		float gugu = 0.5f + 0.2f * motor + 0.8f * engineRPM / maxRPM;
-		if (gugu < 0.0f)
-			gugu = -gugu;
+		float enginePitch = 0.5f + 0.2f * motor + 0.8f * engineRPM / maxRPM;
+		if (enginePitch < 0.0f)
+			enginePitch = -enginePitch;
 		if (gear == 0)
 			audio.pitch = 0.7f + 0.05f*mySpeed;
 		else
-			audio.pitch = gugu;
+			audio.pitch = enginePitch;
 	}
 
 	
@@ -827,8 +827,8 @@ public class carController : MonoBehaviour, Player {
 	{
 		// Only a drift that earned a bonus shows points lost; the unbanked score is always
 		// dropped.
-		int totalCarDrive =  driftCombo * driftScore;
-		if(totalCarDrive > 0 && !isWrongWay && currentCombo != ComboType.NoCombo)
+		int totalDriftScore =  driftCombo * driftScore;
+		if(totalDriftScore > 0 && !isWrongWay && currentCombo != ComboType.NoCombo)
 		{
 			MessagePack newMsg = new MessagePack();
 			newMsg.msgKey = MessageKey.POINT_LOST;
@@ -930,19 +930,19 @@ public class carController : MonoBehaviour, Player {
 		if(currentMsg == null)
 			return;
 		
-		int totalCarDrive =  driftCombo * driftScore;
+		int totalDriftScore =  driftCombo * driftScore;
 		if(currentMsg.msgKey == MessageKey.BONUS )
 		{
 			hudController.ScoreText.text = string.Empty;
 			hudController.DriftText.text = "x"+driftCombo.ToString()+" MULTIPLIER";
-			hudController.CurrentScoreText.text = totalCarDrive.ToString();
+			hudController.CurrentScoreText.text = totalDriftScore.ToString();
 		}
 		
 		if(currentMsg.msgKey == MessageKey.COMBO)
 		{
 			hudController.DriftText.text = string.Empty;
 			hudController.CurrentScoreText.text = "0";
-			hudController.ScoreText.text = totalCarDrive.ToString();
+			hudController.ScoreText.text = totalDriftScore.ToString();
 			
 			_gameController.TotalScore = _gameController.TotalScore + driftScore * driftCombo; 
 			hudController.TotalScoreText.text = _gameController.TotalScore.ToString();
@@ -952,16 +952,16 @@ public class carController : MonoBehaviour, Player {
 		{
 			scoringLock = true;
 			hudController.CurrentScoreText.text = "0";
-			hudController.ScoreText.text = totalCarDrive.ToString();
+			hudController.ScoreText.text = totalDriftScore.ToString();
 		}
 
 		if(currentMsg.msgKey == MessageKey.OFF_TRACK)
 		{
 			scoringLock = true;
-			if(totalCarDrive > 0)
+			if(totalDriftScore > 0)
 			{
 				hudController.CurrentScoreText.text = "0";
-				hudController.ScoreText.text = totalCarDrive.ToString();
+				hudController.ScoreText.text = totalDriftScore.ToString();
 			}
 			StopDrifting();
 		}
@@ -995,8 +995,8 @@ public class carController : MonoBehaviour, Player {
 	
 	private void displayNonComboScore(int driftCombo, int driftScore)
 	{
-		int totalCarDrive =  driftCombo * driftScore;
-		hudController.CurrentScoreText.text = totalCarDrive.ToString();
+		int totalDriftScore =  driftCombo * driftScore;
+		hudController.CurrentScoreText.text = totalDriftScore.ToString();
 		
 		
 		CancelInvoke("CalculateNonComboScore");
@@ -1006,7 +1006,7 @@ public class carController : MonoBehaviour, Player {
 	
 	private void CalculateNonComboScore()
 	{
-		int totalCarDrive =  driftCombo * driftScore;
+		int totalDriftScore =  driftCombo * driftScore;
 		if(driftScore > 0)
 		{
 			recRef.stopRecording();

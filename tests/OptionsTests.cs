@@ -188,11 +188,11 @@ public class OptionsTests {
 		Play.Run("frames 1");
 		GUITexture locked = GameObject.Find("PopUpManager").GetComponent<PopUpManager>().lockedGO.guiTexture;
 		Assert.Equal(new Rect(400, 240, 160, 160), locked.pixelInset);
-		PopUpManager.GetInstance().ShowLoackedPopUp(new Vector3(0.5f, 0.25f, 0f), true);
+		PopUpManager.GetInstance().ShowLockedPopUp(new Vector3(0.5f, 0.25f, 0f), true);
 		Assert.Equal(new Rect(480, 160, 160, 160), locked.pixelInset);
 		Assert.Contains("image popup_locked", Play.Show());
 		Assert.DoesNotContain("popup_body", Play.Show());
-		PopUpManager.GetInstance().HideLoackedPopUp();
+		PopUpManager.GetInstance().HideLockedPopUp();
 		Assert.Equal(new Rect(400, 240, 160, 160), locked.pixelInset);
 		Assert.DoesNotContain("popup_locked", Play.Show());
 	}

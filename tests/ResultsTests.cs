@@ -24,12 +24,12 @@ public class ResultsTests {
 		Play.Run("frames 100");
 		Assert.Equal("23000", Play.Text("race_total_text"));
 		Assert.Equal("24000", Play.Text("current_total_text"));
-		Assert.Equal(24000f, PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOATL + "0", 0));
+		Assert.Equal(24000f, PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOTAL + "0", 0));
 
 		Play.Run("pref KEY_PREV_SCENE LEADER_BOARD", "load results", "frames 1");
 		Assert.Equal("23000", Play.Text("race_total_text"));
 		Assert.Equal("24000", Play.Text("current_total_text"));
-		Assert.Equal(24000f, PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOATL + "0", 0));
+		Assert.Equal(24000f, PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOTAL + "0", 0));
 		Play.Run("send RaceResults OnLeaderBoardButtonTouch", "frames 1");
 		Assert.Equal(CONST.LEADER_BOARD, Play.Scene);
 	}
