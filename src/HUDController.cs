@@ -281,17 +281,15 @@ public class HUDController : MonoBehaviour, UIManager
     void InitiPhoneData()
     {
         Sprite sprite = null;
-        SpriteButton buttonTmp;
         float posX, posY;
         //BREAK PADDLE					
         sprite = DefaultSpriteUI.AddButton(new Vector2((-2), (223)), 65f, 98f, 9f, 3, 509, 65, 98, (3), 408, this);
-        buttonTmp = DefaultSpriteUI.GetSpriteButton(sprite);
         // Dictionary.Add throws on a duplicate key. Each Init method may therefore run only once
         // per instance, and no HUDMessages key may equal one of the names above.
         _spriteDictionary.Add(BreakPaddel, sprite);
         // The buttonSprite slots follow the touchRect indices: 0 throttle, 1 brake, 2 reverse, 3
         // pause, 4 gas pedal.
-        buttonSprite[1] = buttonTmp;
+        buttonSprite[1] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //MINI MAP					
         if (currentLevelIndex == 7)
@@ -397,9 +395,8 @@ public class HUDController : MonoBehaviour, UIManager
 
         //THROTTLE BAR				
         sprite = DefaultSpriteUI.AddButton(new Vector2(413, 3), (70), (286), 8, 442, 286, 70, 286, this);
-        buttonTmp = DefaultSpriteUI.GetSpriteButton(sprite);
         _spriteDictionary.Add(ThrottleBar, sprite);
-        buttonSprite[0] = buttonTmp;
+        buttonSprite[0] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //REVERSE BUTTON			
         posX = 414;
@@ -410,21 +407,18 @@ public class HUDController : MonoBehaviour, UIManager
             posY = 43;
         }
         sprite = DefaultSpriteUI.AddButton(new Vector2(posX, posY), (67), (47), 7, 140, 380, 67, 47, (71), (380), this);
-        buttonTmp = DefaultSpriteUI.GetSpriteButton(sprite);
         _spriteDictionary.Add(ReverseButton, sprite);
-        buttonSprite[2] = buttonTmp;
+        buttonSprite[2] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //PAUSE HUD					
         sprite = DefaultSpriteUI.AddButton(new Vector2((211), (-1)), 74, 29, 9, 323, 382, 74, 29, this);
-        buttonTmp = DefaultSpriteUI.GetSpriteButton(sprite);
         _spriteDictionary.Add(PauseHUD, sprite);
-        buttonSprite[3] = buttonTmp;
+        buttonSprite[3] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //GAS PADEL
         sprite = DefaultSpriteUI.AddButton(new Vector2((426), (252)), 54, 68, 9, 399, 421, 54, 68, (456), (421), this);
-        buttonTmp = DefaultSpriteUI.GetSpriteButton(sprite);
         _spriteDictionary.Add(GasPadel, sprite);
-        buttonSprite[4] = buttonTmp;
+        buttonSprite[4] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //TOTAL SCORE				
         sprite = DefaultSpriteUI.AddElement(new Vector2((80), (4)), 51, 16, 9, 411, 470, 51, 16);
@@ -615,9 +609,8 @@ public class HUDController : MonoBehaviour, UIManager
 
         //BREAK PADDLE					
         sprite = DefaultSpriteUI.AddButton(new Vector2((0), (568)), 130f, 200f, 9f, 556, 1020, 130, 200, (418), (1020), this);
-        SpriteButton buttonTmp = DefaultSpriteUI.GetSpriteButton(sprite);
         _spriteDictionary.Add(BreakPaddel, sprite);
-        buttonSprite[1] = buttonTmp;
+        buttonSprite[1] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //MINI MAP					
         if (currentLevelIndex == 7)
@@ -714,9 +707,8 @@ public class HUDController : MonoBehaviour, UIManager
 
         //THROTTLE BAR				
         sprite = DefaultSpriteUI.AddButton(new Vector2((944), (387)), 80f, 343f, 8f, 935, 346, 80, 343, this);
-        buttonTmp = DefaultSpriteUI.GetSpriteButton(sprite);
         _spriteDictionary.Add(ThrottleBar, sprite);
-        buttonSprite[0] = buttonTmp;
+        buttonSprite[0] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //REVERSE BUTTON			
         float posX = 943;
@@ -727,21 +719,18 @@ public class HUDController : MonoBehaviour, UIManager
             posY = 100;
         }
         sprite = DefaultSpriteUI.AddButton(new Vector2(posX, posY), 84, 56, 7, 852, 964, 84, 56, (938), (953), this);
-        buttonTmp = DefaultSpriteUI.GetSpriteButton(sprite);
         _spriteDictionary.Add(ReverseButton, sprite);
-        buttonSprite[2] = buttonTmp;
+        buttonSprite[2] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //PAUSE HUD					
         sprite = DefaultSpriteUI.AddButton(new Vector2((451), (5)), 148, 58, 9, 870, 838, 148, 58, this);
-        buttonTmp = DefaultSpriteUI.GetSpriteButton(sprite);
         _spriteDictionary.Add(PauseHUD, sprite);
-        buttonSprite[3] = buttonTmp;
+        buttonSprite[3] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //GAS PADEL
         sprite = DefaultSpriteUI.AddButton(new Vector2((831), (526)), 192, 242, 9, 10, 245, 192, 242, (209), (245), this);
-        buttonTmp = DefaultSpriteUI.GetSpriteButton(sprite);
         _spriteDictionary.Add(GasPadel, sprite);
-        buttonSprite[4] = buttonTmp;
+        buttonSprite[4] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //TOTAL SCORE				
         sprite = DefaultSpriteUI.AddElement(new Vector2((166), (14)), 102, 32, 9, 904, 1008, 102, 32);
@@ -1023,9 +1012,7 @@ public class HUDController : MonoBehaviour, UIManager
     /// </summary>
     private void positionSprite(Sprite sprite, Vector3 vPos)
     {
-        Transform spriteTransform = sprite.client.transform;
-
-        sprite.client.transform.position = new Vector3(mapXOffSet + -vPos.x, mapYOffSet+ 130f + -vPos.z, 10f);
+        sprite.client.transform.position = new Vector3(mapXOffSet - vPos.x, mapYOffSet + 130f - vPos.z, 10f);
 
         DefaultSpriteUI.UpdatePositions();
         sprite.Transform();
@@ -1094,11 +1081,9 @@ public class HUDController : MonoBehaviour, UIManager
     {
         // While hudIsVisible is false, ShowMessage hides instead of showing. ShowHUD sets it back.
         hudIsVisible = false;
-        Sprite s = null;
         foreach (KeyValuePair<string, Sprite> item in _spriteDictionary)
         {
-            s = item.Value;
-            DefaultSpriteUI.SetHidden(s, true);
+            DefaultSpriteUI.SetHidden(item.Value, true);
         }
 
         replayGO.active = false;
@@ -1225,14 +1210,14 @@ public class HUDController : MonoBehaviour, UIManager
     {
 
         // Without a GameController, touches are not read at all.
-        if ((GameController.GetInstance() == null))
+        if (GameController.GetInstance() == null)
         {
             return;
         }
 
         // Touches count during the countdown, the race and the finish. In other states they are
         // dropped, and the finger indices keep their values.
-        if ((GameController.GetInstance().GameCurrentState == GameState.GameCountDown || GameController.GetInstance().GameCurrentState == GameState.GameRunning || GameController.GetInstance().GameCurrentState == GameState.GameFinished))
+        if (GameController.GetInstance().GameCurrentState == GameState.GameCountDown || GameController.GetInstance().GameCurrentState == GameState.GameRunning || GameController.GetInstance().GameCurrentState == GameState.GameFinished)
         {
             this.CheckTouchInput();
         }
@@ -1247,12 +1232,10 @@ public class HUDController : MonoBehaviour, UIManager
         for (int i = 0; i < Input.touchCount; i++)
         {
 
-            Vector2 pos = Vector2.zero;
             Touch touch = Input.GetTouch(i);
-            pos = touch.position;
+            Vector2 pos = touch.position;
             Dictionary<string, object> d = new Dictionary<string, object>();
             d.Add("touch", touch);
-            bool clear = touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled;
 
 
             if (touch.phase == TouchPhase.Began)
@@ -1354,7 +1337,6 @@ public class HUDController : MonoBehaviour, UIManager
                 // once per release. Only the throttle test looks at j.
                 for (int j = 0; j < touchRect.Length; j++)
                 {
-                    Rect r = touchRect[j];
                     d.Add("target", buttonSprite[j]);
                     if (j == 0 && throttleFingerIndex == touch.fingerId)
                     {
@@ -1485,7 +1467,7 @@ public class HUDController : MonoBehaviour, UIManager
             // The motor value is the step index over the step count, i / 7. Step 3 gives 3/7 ≈
             // 0.43, and the top step 6 gives 6/7 ≈ 0.86, so the bar never sends 1. On release i
             // stays 0, so the motor gets 0 with clear set.
-            player.updateMotor(1f / (float)throttleUVs.Length * i, clear);
+            player.updateMotor(1f / throttleUVs.Length * i, clear);
         }
 
     }

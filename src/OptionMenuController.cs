@@ -588,7 +588,6 @@ public class OptionMenuController : UIController {
 	/// </summary>
 	Texture LoadTexture(string fileName)
 	{
-		Texture go =(Texture)Resources.Load (fileName,typeof(Texture));
-		return go;
+		return (Texture)Resources.Load (fileName,typeof(Texture));
 	}
 }

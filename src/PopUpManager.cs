@@ -137,7 +137,7 @@ public class PopUpManager : UIController {
 		GameUtil.AdjustGUIText(FindObjectsOfType(typeof(GUIText)));
 		GameUtil.AdjustGUITexture(FindObjectsOfType(typeof(GUITexture)));
 		
-		if(CONST.IS_IPAD == true){
+		if(CONST.IS_IPAD){
 			// GUIText positions are in viewport units, so 0.05 raises the body by 5% of the screen
 			// height, e.g. about 38 px at 768 px high.
 			bodyTextGO.transform.position = new Vector3(bodyTextGO.transform.position.x,bodyTextGO.transform.position.y+0.05f,bodyTextGO.transform.position.z);
@@ -233,8 +233,7 @@ public class PopUpManager : UIController {
 	{
 		string path = ASSETS_PATH+fileName;
 		
-		Texture go =(Texture)Resources.Load (path,typeof(Texture));
-		return go;
+		return (Texture)Resources.Load (path,typeof(Texture));
 	}
 	
 	/// <summary>

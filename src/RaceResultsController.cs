@@ -159,11 +159,11 @@ public class RaceResultsController : UIController
 		GameObject bg = GameObject.Find( "bg" );
 		// Missing textures load as null, so every drift type and track name needs a matching
 		// resource.
-		texturePath = "Images/race_results/raceresults_background_" + _driftType;
+		texturePath = ASSETS_PATH + "raceresults_background_" + _driftType;
 		bg.guiTexture.texture = (Texture) Resources.Load( texturePath , typeof( Texture ) );
 		// set track name header by track name
 		bg = GameObject.Find( "track_name" );
-		texturePath = "Images/race_results/raceresults_" + _trackName;
+		texturePath = ASSETS_PATH + "raceresults_" + _trackName;
 		bg.guiTexture.texture = (Texture) Resources.Load( texturePath, typeof( Texture ) );
 		// get previous scene name to check if we are coming from leader board scene.
 		string previousScene  = PlayerPrefs.GetString( CONST.KEY_PREV_SCENE, CONST.MAIN_MENU );
@@ -259,7 +259,7 @@ public class RaceResultsController : UIController
 			textInput = PlayerPrefs.GetString( CONST.KEY_PLAYER_NAME, "Enter Name" );
 			keyboard = iPhoneKeyboard.Open( textInput, iPhoneKeyboardType.ASCIICapable );		
 		}
-		if( keyboard != null && keyboard.done == true )  
+		if( keyboard != null && keyboard.done )  
 		{
 			textInput = keyboard.text;  
 			print( "Keyboard Text: " + textInput );

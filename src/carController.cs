@@ -218,7 +218,7 @@ public class carController : MonoBehaviour, Player {
 		
 		float steeringSensitivity = Mathf.Clamp(PlayerPrefs.GetFloat(CONST.KEY_STEERING_SENSITIVITY, 5f), CONST.STEERING_MIN, CONST.STEERING_MAX);
 		// Sensitivity 5 gives exactly STEERING_FACTOR; other values scale it linearly.
-		_steeringFactor = ((steeringSensitivity)/5f)*CONST.STEERING_FACTOR;
+		_steeringFactor = (steeringSensitivity/5f)*CONST.STEERING_FACTOR;
 	}
 	
 	void OnGameStart(Event evt)
@@ -680,8 +680,7 @@ public class carController : MonoBehaviour, Player {
 			if(rev<0.1)
 				tempHoriz = -tempHoriz;
 			
-			Vector3 temp = localUp * turnSpeed * tempHoriz * myMass * 100f * _steeringFactor;
-			myBody.AddTorque(temp);
+			myBody.AddTorque(localUp * turnSpeed * tempHoriz * myMass * 100f * _steeringFactor);
 			
 			float thisGrip;
 			// Below 11 m/s the fixed grip of 2 kills sideways sliding, so drifts need speed.
@@ -765,9 +764,9 @@ public class carController : MonoBehaviour, Player {
 
 		if(driftState != DriftState.DriftNone)
 		{
-			if(((mySpeed * 2)) > CONST.SPEED_MIN)
+			if(mySpeed * 2 > CONST.SPEED_MIN)
 			{				
-				int driftSpeed = (int)(((mySpeed*2) - CONST.SPEED_MIN));
+				int driftSpeed = (int)(mySpeed*2 - CONST.SPEED_MIN);
 				// Integer division before rounding: a doubled speed 35 above SPEED_MIN gives 35/10
 				// = 3.
 				speedCounter = Mathf.RoundToInt(driftSpeed/10); 
@@ -783,10 +782,10 @@ public class carController : MonoBehaviour, Player {
 
 			// Angles above 90 fold by modulo, e.g. 100 becomes 10; negative angles pass through
 			// unchanged.
-			int driftAngle = (int)((myAngle) > 90? (int)(myAngle) % 90 : (myAngle));
+			int driftAngle = (int)(myAngle > 90? myAngle % 90 : myAngle);
 			if(driftAngle > CONST.ANGLE_MIN)
 			{				
-				int tmpDriftAngle = (int)((driftAngle) - CONST.ANGLE_MIN);	
+				int tmpDriftAngle = (int)(driftAngle - CONST.ANGLE_MIN);	
 				// Integer division before rounding: 40 degrees over ANGLE_MIN gives 40/15 = 2.
 				angleCounter = Mathf.RoundToInt(tmpDriftAngle/15); 
 				
@@ -1006,7 +1005,6 @@ public class carController : MonoBehaviour, Player {
 	
 	private void CalculateNonComboScore()
 	{
-		int totalDriftScore =  driftCombo * driftScore;
 		if(driftScore > 0)
 		{
 			recRef.stopRecording();
@@ -1165,13 +1163,9 @@ public class carController : MonoBehaviour, Player {
 			// must be passed in list order.
 			if(index > 0)
 			{
-				int prevIndex = index - 1;
-				if(prevIndex >= 0)
+				if(_lapCheck[index - 1])
 				{
-					if(_lapCheck[prevIndex] == true)
-					{
-						_lapCheck[index] = true;
-					}
+					_lapCheck[index] = true;
 				}
 			}
 			else if (index == 0)
@@ -1185,7 +1179,6 @@ public class carController : MonoBehaviour, Player {
 	
 	private bool IsLapComplete(GameObject obj)
 	{
-		bool complete = true;
 		int index = _gameController.LapPointList.IndexOf(obj);
 		for(int i = 0; i < _gameController.LapPointList.Count; i++)
 		{
@@ -1206,7 +1199,7 @@ public class carController : MonoBehaviour, Player {
 		// Mark the start checkpoint again, since the car is standing on it and the next lap begins
 		// here.
 		_lapCheck[0] = true;
-		return complete;
+		return true;
 	}
 	
 	private Vector3 LowPassFilter(Vector3 newSample, float LowPassFilterFactor)
