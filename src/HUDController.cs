@@ -283,7 +283,7 @@ public class HUDController : MonoBehaviour, UIManager
         Sprite sprite = null;
         float posX, posY;
         //BREAK PADDLE					
-        sprite = DefaultSpriteUI.AddButton(new Vector2((-2), (223)), 65f, 98f, 9f, 3, 509, 65, 98, (3), 408, this);
+        sprite = DefaultSpriteUI.AddButton(new Vector2(-2, 223), 65f, 98f, 9f, 3, 509, 65, 98, 3, 408, this);
         // Dictionary.Add throws on a duplicate key. Each Init method may therefore run only once
         // per instance, and no HUDMessages key may equal one of the names above.
         _spriteDictionary.Add(BreakPaddel, sprite);
@@ -301,28 +301,28 @@ public class HUDController : MonoBehaviour, UIManager
             mapScaleY = 0.1450306f;
 
             //POSITIONS IN THE SPRITE SHEET
-            sprite = DefaultSpriteUI.AddElement(new Vector2((1), (0)), 76f, 62f, 9f, 70, 444, 76, 62);
+            sprite = DefaultSpriteUI.AddElement(new Vector2(1, 0), 76f, 62f, 9f, 70, 444, 76, 62);
         }
         else if (currentLevelIndex == 6)
         {
             mapXOffSet = -200f * CONST.SCREEN_WIDTH_DIFFERENCE_RATIO;
             mapScaleX = 0.143518630f;
             mapScaleY = 0.1450306f;
-            sprite = DefaultSpriteUI.AddElement(new Vector2((1), (0)), 76f, 62f, 9f, 70, 508, 76, 62);
+            sprite = DefaultSpriteUI.AddElement(new Vector2(1, 0), 76f, 62f, 9f, 70, 508, 76, 62);
         }
         else if (currentLevelIndex == 5)
         {
             mapXOffSet = -200f * CONST.SCREEN_WIDTH_DIFFERENCE_RATIO;
             mapScaleX = 0.143518630f;
             mapScaleY = 0.1450306f;
-            sprite = DefaultSpriteUI.AddElement(new Vector2((1), (0)), 76f, 62f, 9f, 148, 444, 76, 62);
+            sprite = DefaultSpriteUI.AddElement(new Vector2(1, 0), 76f, 62f, 9f, 148, 444, 76, 62);
         }
         else if (currentLevelIndex == 4)
         {
             mapXOffSet = -200f * CONST.SCREEN_WIDTH_DIFFERENCE_RATIO;
             mapScaleX = 0.100108996f;
             mapScaleY = 0.101775794f;
-            sprite = DefaultSpriteUI.AddElement(new Vector2((1), (0)), 76f, 62f, 9f, 148, 508, 76, 62);
+            sprite = DefaultSpriteUI.AddElement(new Vector2(1, 0), 76f, 62f, 9f, 148, 508, 76, 62);
            
         }
         else if (currentLevelIndex == 3)
@@ -330,7 +330,7 @@ public class HUDController : MonoBehaviour, UIManager
             mapXOffSet = -200f * CONST.SCREEN_WIDTH_DIFFERENCE_RATIO;
             mapScaleX = 0.120260557f;
             mapScaleY = 0.1214798508f;
-            sprite = DefaultSpriteUI.AddElement(new Vector2((1), (0)), 76f, 62f, 9f, 226, 444, 76, 62);
+            sprite = DefaultSpriteUI.AddElement(new Vector2(1, 0), 76f, 62f, 9f, 226, 444, 76, 62);
             
         }
         else if (currentLevelIndex == 2)
@@ -339,7 +339,7 @@ public class HUDController : MonoBehaviour, UIManager
             mapScaleX = 0.1435186301f;
             mapScaleY = 0.1450306f;
             //POSITIONS IN THE SPRITE SHEET
-            sprite = DefaultSpriteUI.AddElement(new Vector2((1), (0)), 76f, 62f, 9f, 226, 508, 76, 62);
+            sprite = DefaultSpriteUI.AddElement(new Vector2(1, 0), 76f, 62f, 9f, 226, 508, 76, 62);
             
         }
         else if (currentLevelIndex == 1)
@@ -348,7 +348,7 @@ public class HUDController : MonoBehaviour, UIManager
             mapScaleX = 0.139584974f;
             mapScaleY = 0.1422749580f;
             //POSITIONS IN THE SPRITE SHEET
-            sprite = DefaultSpriteUI.AddElement(new Vector2((1), (0)), 74, 59, 9, 304, 450, 74, 59);
+            sprite = DefaultSpriteUI.AddElement(new Vector2(1, 0), 74, 59, 9, 304, 450, 74, 59);
             
         }
         else
@@ -357,14 +357,14 @@ public class HUDController : MonoBehaviour, UIManager
             mapXOffSet = -203f * CONST.SCREEN_WIDTH_DIFFERENCE_RATIO;
             mapScaleX = 0.157075481f;
             mapScaleY = 0.1605062949f;
-            sprite = DefaultSpriteUI.AddElement(new Vector2((1), (0)), 71, 56, 9, 304, 508, 71, 56);
+            sprite = DefaultSpriteUI.AddElement(new Vector2(1, 0), 71, 56, 9, 304, 508, 71, 56);
             
         }
 
         _spriteDictionary.Add(MiniMap, sprite);
 
         //MARKER ARROW				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((25), (25)), 16, 13, 9, 305, 385, 16, 13);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(25, 25), 16, 13, 9, 305, 385, 16, 13);
         markerArrow = sprite;
         _spriteDictionary.Add(MarkerArrow, sprite);
 
@@ -394,7 +394,7 @@ public class HUDController : MonoBehaviour, UIManager
         angleMeter = sprite;
 
         //THROTTLE BAR				
-        sprite = DefaultSpriteUI.AddButton(new Vector2(413, 3), (70), (286), 8, 442, 286, 70, 286, this);
+        sprite = DefaultSpriteUI.AddButton(new Vector2(413, 3), 70, 286, 8, 442, 286, 70, 286, this);
         _spriteDictionary.Add(ThrottleBar, sprite);
         buttonSprite[0] = DefaultSpriteUI.GetSpriteButton(sprite);
 
@@ -406,120 +406,120 @@ public class HUDController : MonoBehaviour, UIManager
             posX = 417;
             posY = 43;
         }
-        sprite = DefaultSpriteUI.AddButton(new Vector2(posX, posY), (67), (47), 7, 140, 380, 67, 47, (71), (380), this);
+        sprite = DefaultSpriteUI.AddButton(new Vector2(posX, posY), 67, 47, 7, 140, 380, 67, 47, 71, 380, this);
         _spriteDictionary.Add(ReverseButton, sprite);
         buttonSprite[2] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //PAUSE HUD					
-        sprite = DefaultSpriteUI.AddButton(new Vector2((211), (-1)), 74, 29, 9, 323, 382, 74, 29, this);
+        sprite = DefaultSpriteUI.AddButton(new Vector2(211, -1), 74, 29, 9, 323, 382, 74, 29, this);
         _spriteDictionary.Add(PauseHUD, sprite);
         buttonSprite[3] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //GAS PADEL
-        sprite = DefaultSpriteUI.AddButton(new Vector2((426), (252)), 54, 68, 9, 399, 421, 54, 68, (456), (421), this);
+        sprite = DefaultSpriteUI.AddButton(new Vector2(426, 252), 54, 68, 9, 399, 421, 54, 68, 456, 421, this);
         _spriteDictionary.Add(GasPadel, sprite);
         buttonSprite[4] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //TOTAL SCORE				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((80), (4)), 51, 16, 9, 411, 470, 51, 16);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(80, 4), 51, 16, 9, 411, 470, 51, 16);
         _spriteDictionary.Add(TotalScore, sprite);
 
         //CURRENT SCORE				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((77), (22)), 77, 16, 9, 0, 304, 77, 16);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(77, 22), 77, 16, 9, 0, 304, 77, 16);
         _spriteDictionary.Add(CurrentScore, sprite);
 
         //BONUS ZONE				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((184), (54)), 118, 19, 9, 70, 328, 118, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(184, 54), 118, 19, 9, 70, 328, 118, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.BonusZone, sprite);
 
         //SPEED BONUS				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((184), (54)), 129, 19, 9, 190, 328, 129, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(184, 54), 129, 19, 9, 190, 328, 129, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.SpeedBonus, sprite);
 
         //STYLE BONUS				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((184), (54)), 129, 19, 9, 382, 512, 129, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(184, 54), 129, 19, 9, 382, 512, 129, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.StyleBonus, sprite);
 
         //COMBO					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((213), (54)), 68, 19, 9, 442, 442, 68, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(213, 54), 68, 19, 9, 442, 442, 68, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.Combo, sprite);
 
         //TAP TO START				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((184), (54)), 133, 19, 9, 83, 408, 133, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(184, 54), 133, 19, 9, 83, 408, 133, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.TapToStart, sprite);
 
         //TIMES UP					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((198), (54)), 93, 19, 9, 418, 490, 93, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(198, 54), 93, 19, 9, 418, 490, 93, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.TimesUp, sprite);
 
         //TIME LEFT					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((184), (54)), 100, 19, 9, 83, 458, 100, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(184, 54), 100, 19, 9, 83, 458, 100, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.TimeLeft, sprite);
 
         //FINAL LAP 				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((184), (54)), 99, 19, 9, 82, 482, 99, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(184, 54), 99, 19, 9, 82, 482, 99, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.FinalLap, sprite);
 
         //RACE FINISHED				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((170), (54)), 139, 19, 9, 189, 307, 139, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(170, 54), 139, 19, 9, 189, 307, 139, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.RaceFinished, sprite);
 
         //OFF TRACK 				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((195), (54)), 105, 19, 9, 208, 370, 105, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(195, 54), 105, 19, 9, 208, 370, 105, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.OffTrack, sprite);
 
         //POINTS LOST				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((190), (54)), 122, 19, 9, 208, 349, 122, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(190, 54), 122, 19, 9, 208, 349, 122, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.PointsLost, sprite);
 
         //CLEAN SECTION				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((184), (54)), 143, 19, 9, 197, 458, 143, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(184, 54), 143, 19, 9, 197, 458, 143, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.CleanSection, sprite);
 
         //COUNTDOWN 3				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((231), (51)), 17, 24, 9, 380, 408, 17, 24);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(231, 51), 17, 24, 9, 380, 408, 17, 24);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.CountDown3, sprite);
 
         //COUNTDOWN 2				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((231), (51)), 17, 24, 9, 380, 434, 17, 24);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(231, 51), 17, 24, 9, 380, 434, 17, 24);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.CountDown2, sprite);
 
         //COUNTDOWN 1				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((231), (51)), 17, 24, 9, 380, 460, 17, 24);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(231, 51), 17, 24, 9, 380, 460, 17, 24);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.CountDown1, sprite);
 
         //COUNTDOWN 0				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((220), (51)), 46, 24, 9, 464, 469, 46, 24);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(220, 51), 46, 24, 9, 464, 469, 46, 24);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.CountDown0, sprite);
 
         //REVERSE					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((184), (36)), 90, 19, 9, 83, 458, 90, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(184, 36), 90, 19, 9, 83, 458, 90, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.Reverse, sprite);
 
         //WRONG WAY					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((184), (54)), 107, 19, 9, 80, 307, 107, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(184, 54), 107, 19, 9, 80, 307, 107, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.WrongWay, sprite);
 
         //REWIND					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((184), (36)), 78, 24, 9, 199, 364, 78, 19);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(184, 36), 78, 24, 9, 199, 364, 78, 19);
         DefaultSpriteUI.SetHidden(sprite, true);
         // The rewind image is registered under the HUDMessages.Replay key.
         _spriteDictionary.Add(HUDMessages.Replay, sprite);
@@ -608,7 +608,7 @@ public class HUDController : MonoBehaviour, UIManager
         Sprite sprite = null;
 
         //BREAK PADDLE					
-        sprite = DefaultSpriteUI.AddButton(new Vector2((0), (568)), 130f, 200f, 9f, 556, 1020, 130, 200, (418), (1020), this);
+        sprite = DefaultSpriteUI.AddButton(new Vector2(0, 568), 130f, 200f, 9f, 556, 1020, 130, 200, 418, 1020, this);
         _spriteDictionary.Add(BreakPaddel, sprite);
         buttonSprite[1] = DefaultSpriteUI.GetSpriteButton(sprite);
 
@@ -692,21 +692,21 @@ public class HUDController : MonoBehaviour, UIManager
         _spriteDictionary.Add(MiniMap, sprite);
 
         //MARKER ARROW				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((25), (25)), 32f, 26f, 9f, 576, 720, 32, 26);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(25, 25), 32f, 26f, 9f, 576, 720, 32, 26);
         markerArrow = sprite;
         _spriteDictionary.Add(MarkerArrow, sprite);
 
         //SPEED HUD 				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((765), (-7)), 344f, 126f, 9f, 676, 765, 344, 126);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(765, -7), 344f, 126f, 9f, 676, 765, 344, 126);
         _spriteDictionary.Add(SpeedHUD, sprite);
 
         //ANGLE INDICATOR			
-        sprite = DefaultSpriteUI.AddElement(new Vector2((788), (35)), 82, 42, 9, 766, 826, 82, 42);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(788, 35), 82, 42, 9, 766, 826, 82, 42);
         _spriteDictionary.Add(AngleIndicator, sprite);
         angleMeter = sprite;
 
         //THROTTLE BAR				
-        sprite = DefaultSpriteUI.AddButton(new Vector2((944), (387)), 80f, 343f, 8f, 935, 346, 80, 343, this);
+        sprite = DefaultSpriteUI.AddButton(new Vector2(944, 387), 80f, 343f, 8f, 935, 346, 80, 343, this);
         _spriteDictionary.Add(ThrottleBar, sprite);
         buttonSprite[0] = DefaultSpriteUI.GetSpriteButton(sprite);
 
@@ -718,120 +718,120 @@ public class HUDController : MonoBehaviour, UIManager
             posX = 948;
             posY = 100;
         }
-        sprite = DefaultSpriteUI.AddButton(new Vector2(posX, posY), 84, 56, 7, 852, 964, 84, 56, (938), (953), this);
+        sprite = DefaultSpriteUI.AddButton(new Vector2(posX, posY), 84, 56, 7, 852, 964, 84, 56, 938, 953, this);
         _spriteDictionary.Add(ReverseButton, sprite);
         buttonSprite[2] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //PAUSE HUD					
-        sprite = DefaultSpriteUI.AddButton(new Vector2((451), (5)), 148, 58, 9, 870, 838, 148, 58, this);
+        sprite = DefaultSpriteUI.AddButton(new Vector2(451, 5), 148, 58, 9, 870, 838, 148, 58, this);
         _spriteDictionary.Add(PauseHUD, sprite);
         buttonSprite[3] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //GAS PADEL
-        sprite = DefaultSpriteUI.AddButton(new Vector2((831), (526)), 192, 242, 9, 10, 245, 192, 242, (209), (245), this);
+        sprite = DefaultSpriteUI.AddButton(new Vector2(831, 526), 192, 242, 9, 10, 245, 192, 242, 209, 245, this);
         _spriteDictionary.Add(GasPadel, sprite);
         buttonSprite[4] = DefaultSpriteUI.GetSpriteButton(sprite);
 
         //TOTAL SCORE				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((166), (14)), 102, 32, 9, 904, 1008, 102, 32);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(166, 14), 102, 32, 9, 904, 1008, 102, 32);
         _spriteDictionary.Add(TotalScore, sprite);
 
         //CURRENT SCORE				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((166), (58)), 150, 32, 9, 742, 1008, 150, 32);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(166, 58), 150, 32, 9, 742, 1008, 150, 32);
         _spriteDictionary.Add(CurrentScore, sprite);
 
         //BONUS ZONE				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((416), (140)), 236, 38, 9, 164, 686, 236, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(416, 140), 236, 38, 9, 164, 686, 236, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.BonusZone, sprite);
 
         //SPEED BONUS				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((405), (140)), 258, 38, 9, 410, 686, 258, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(405, 140), 258, 38, 9, 410, 686, 258, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.SpeedBonus, sprite);
 
         //STYLE BONUS				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((405), (140)), 258, 38, 9, 410, 812, 258, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(405, 140), 258, 38, 9, 410, 812, 258, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.StyleBonus, sprite);
 
         //COMBO					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((456), (140)), 136, 38, 9, 228, 770, 136, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(456, 140), 136, 38, 9, 228, 770, 136, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.Combo, sprite);
 
         //TAP TO START				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((401), (140)), 266, 38, 9, 166, 816, 266, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(401, 140), 266, 38, 9, 166, 816, 266, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.TapToStart, sprite);
 
         //TIMES UP					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((420), (140)), 186, 38, 9, 166, 866, 186, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(420, 140), 186, 38, 9, 166, 866, 186, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.TimesUp, sprite);
 
         //TIME LEFT					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((439), (140)), 200, 38, 9, 166, 916, 200, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(439, 140), 200, 38, 9, 166, 916, 200, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.TimeLeft, sprite);
 
         //FINAL LAP 				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((435), (140)), 198, 38, 9, 164, 964, 198, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(435, 140), 198, 38, 9, 164, 964, 198, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.FinalLap, sprite);
 
         //RACE FINISHED				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((380), (140)), 278, 38, 9, 368, 770, 278, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(380, 140), 278, 38, 9, 368, 770, 278, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.RaceFinished, sprite);
 
         //OFF TRACK 				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((419), (140)), 210, 38, 9, 172, 816, 210, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(419, 140), 210, 38, 9, 172, 816, 210, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.OffTrack, sprite);
 
         //POINTS LOST				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((410), (140)), 244, 38, 9, 166, 914, 244, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(410, 140), 244, 38, 9, 166, 914, 244, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.PointsLost, sprite);
 
         //CLEAN SECTION				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((435), (140)), 286, 38, 9, 394, 916, 286, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(435, 140), 286, 38, 9, 394, 916, 286, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.CleanSection, sprite);
 
         //COUNTDOWN 3				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((494), (140)), 34, 48, 9, 160, 1018, 34, 48);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(494, 140), 34, 48, 9, 160, 1018, 34, 48);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.CountDown3, sprite);
 
         //COUNTDOWN 2				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((494), (140)), 34, 48, 9, 210, 1018, 34, 48);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(494, 140), 34, 48, 9, 210, 1018, 34, 48);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.CountDown2, sprite);
 
         //COUNTDOWN 1				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((494), (140)), 34, 48, 9, 258, 1018, 34, 48);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(494, 140), 34, 48, 9, 258, 1018, 34, 48);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.CountDown1, sprite);
 
         //COUNTDOWN 0				
-        sprite = DefaultSpriteUI.AddElement(new Vector2((470), (140)), 92, 48, 9, 306, 1020, 92, 48);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(470, 140), 92, 48, 9, 306, 1020, 92, 48);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.CountDown0, sprite);
 
         //REVERSE					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((494), (140)), 180, 38, 9, 166, 916, 180, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(494, 140), 180, 38, 9, 166, 916, 180, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.Reverse, sprite);
 
         //WRONG WAY					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((419), (140)), 214, 38, 9, 164, 728, 214, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(419, 140), 214, 38, 9, 164, 728, 214, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.WrongWay, sprite);
 
         //REWIND					
-        sprite = DefaultSpriteUI.AddElement(new Vector2((494), (140)), 156, 48, 9, 398, 728, 156, 38);
+        sprite = DefaultSpriteUI.AddElement(new Vector2(494, 140), 156, 48, 9, 398, 728, 156, 38);
         DefaultSpriteUI.SetHidden(sprite, true);
         _spriteDictionary.Add(HUDMessages.Replay, sprite);
 
